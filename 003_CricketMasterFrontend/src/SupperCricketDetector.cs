@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using FrameWork.ModSystem;
 using GameData.Domains.Mod;
 using GameData.GameDataBridge;
 using GameData.Utilities;
