@@ -21,7 +21,7 @@ public class Host : IDisposable
     private const string Defaults = "ShowCricketInfo=false PickMinLevel=0 LevelNineCricketKing=false CatchAllCertainly=false GetOneCertainly=false KeepUselessItems=false";
 
     public readonly DataContext Context = new();
-    public UI_CatchCricket.CricketPlaceInfo[] Spots;
+    private UI_CatchCricket.CricketPlaceInfo[] _spots;
     private readonly TaiwuRemakePlugin[] _plugins;
 
     /// <summary>
@@ -64,7 +64,7 @@ public class Host : IDisposable
     /// </summary>
     public UI_CatchCricket.CricketPlaceInfo[] Open(params string[] spots)
     {
-        Spots = spots.Select(s => Array.ConvertAll(s.Split(':'), short.Parse))
+        _spots = spots.Select(s => Array.ConvertAll(s.Split(':'), short.Parse))
             .Select(ids => new UI_CatchCricket.CricketPlaceInfo
             {
                 CricketPartsId = ids[0],
@@ -73,11 +73,11 @@ public class Host : IDisposable
                 SingCount = 5,
             })
             .ToArray();
-        UI_CatchCricket screen = new(Spots, DomainManager.Taiwu.GetCricketLuckPoint());
+        UI_CatchCricket screen = new(_spots, DomainManager.Taiwu.GetCricketLuckPoint());
         screen.InitCatchPlace();
-        foreach (UI_CatchCricket.CricketPlaceInfo spot in Spots)
+        foreach (UI_CatchCricket.CricketPlaceInfo spot in _spots)
             screen.UpdateCricketSing(spot);
-        return Spots;
+        return _spots;
     }
 
     // The text label on a spot, or null where it has none.
@@ -86,7 +86,7 @@ public class Host : IDisposable
 
     // Catches at a spot of the open screen, asking for its cricket.
     public List<ItemDisplayData> Catch(int spot) =>
-        DomainManager.Item.CatchCricket(Context, Spots[spot].CricketColorId, Spots[spot].CricketPartsId, (sbyte)spot);
+        DomainManager.Item.CatchCricket(Context, _spots[spot].CricketColorId, _spots[spot].CricketPartsId, (sbyte)spot);
 
     public void Dispose()
     {
