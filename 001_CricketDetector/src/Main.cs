@@ -54,10 +54,10 @@ internal class InitCatchPlace_Patch
 		while (i < ____catchPlaceList.Length)
 		{
 			UI_CatchCricket.CricketPlaceInfo info = ____catchPlaceList[i];
-			TextMeshProUGUI text = GameObjectCreationUtils.UGUICreateTMPText(info.PlaceRefers.transform, "CricketSingInfo", 0, 0, 120, 150, 14);
-			text.alignment = TextAlignmentOptions.Center;
 			if (!info.PlaceRefers.Names.Contains("CricketSingInfo"))
 			{
+				TextMeshProUGUI text = GameObjectCreationUtils.UGUICreateTMPText(info.PlaceRefers.transform, "CricketSingInfo", 0, 0, 120, 150, 14);
+				text.alignment = TextAlignmentOptions.Center;
 				info.PlaceRefers.Names.Add("CricketSingInfo");
 				info.PlaceRefers.Objects.Add(text);
 			}
