@@ -75,7 +75,7 @@ internal class UpdateCricketSing_Patch
 		TextMeshProUGUI text = place.PlaceRefers.CGet<TextMeshProUGUI>("CricketSingInfo");
 
 		// CricketLevel must fall within GradeColors' index range.
-		text.color = Colors.Instance.GradeColors[(int)place.CricketLevel];
+		text.color = Colors.Instance.GradeColors[place.CricketLevel];
 
 		text.text = "部位: "
 				  + string.Join(", ", Config.CricketParts.Instance[place.CricketPartsId].Name)

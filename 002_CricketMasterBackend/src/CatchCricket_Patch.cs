@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace CricketMaster.Backend
 {
-    [HarmonyPatch(typeof(GameData.Domains.Item.ItemDomain), "CatchCricket")]
+    [HarmonyPatch(typeof(ItemDomain), "CatchCricket")]
     internal class CatchCricket_Patch
     {
         /*
@@ -24,7 +24,7 @@ namespace CricketMaster.Backend
         public static bool Prefix(ref DataContext context, ref short colorId, ref short partId, ref sbyte cricketPlaceId, ref List<ItemDisplayData> __result)
         {
             SupperCricketDetector_Backend.NineKing = false;
-            SerializableModData cricketPlaceInfo = DomainManager.Mod.GetSerializableModData((EntryPoint.Instance as TaiwuModdingLib.Core.Plugin.TaiwuRemakePlugin).ModIdStr, "CricketPlaceInfo", false);
+            SerializableModData cricketPlaceInfo = DomainManager.Mod.GetSerializableModData(EntryPoint.Instance.ModIdStr, "CricketPlaceInfo", false);
             var combos = LoadInfo(cricketPlaceInfo);
 
             if (SupperCricketDetector_Backend.NineKing && SupperCricketDetector_Backend.LevelNineCricketKing)
@@ -57,15 +57,11 @@ namespace CricketMaster.Backend
                 }
 
                 var res = combos.ToList();
-                res.Sort((x, y) => x.Item1.CompareTo(y.Item1));
+                res.Sort((x, y) => x.Level.CompareTo(y.Level));
 
-                for (int tuplet = 0; tuplet < res.Count(); ++tuplet)
+                for (int i = 0; i < res.Count; ++i)
                 {
-                    sbyte level = res[tuplet].Item1;
-                    short cricketColorId = res[tuplet].Item2;
-                    short cricketPartsId = res[tuplet].Item3;
-
-                    CricketRemake(taiwu, ref context, cricketColorId, cricketPartsId, ref __result);
+                    CricketRemake(taiwu, ref context, res[i].ColorId, res[i].PartId, ref __result);
                 }
                 return false;
             }

@@ -54,7 +54,7 @@ namespace CricketMaster.Frontend
                 modData.Set($"{i}_CricketPartsId", (int)catchPlaceList[i].CricketPartsId);
             }
 
-            GameDataBridge.AddMethodCall(-1, (ushort)16, (ushort)3, Instance.ModIdStr, "CricketPlaceInfo", false, modData);
+            GameDataBridge.AddMethodCall(-1, 16, 3, Instance.ModIdStr, "CricketPlaceInfo", false, modData);
         }
 
 
