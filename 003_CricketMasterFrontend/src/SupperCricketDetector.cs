@@ -26,7 +26,7 @@ namespace CricketMaster.Frontend
         public override void Initialize()
         {
             base.Initialize();
-            // SavedPlaceInfo is static and needs this instance for ModIdStr.
+            // SavePlaceInfo is static and needs this instance for ModIdStr.
             Instance = this;
         }
 
@@ -41,7 +41,7 @@ namespace CricketMaster.Frontend
         /// The receiver reads the per-spot keys by index from 0 up to CatchCricketPlaceCount - 1,
         /// so key names must match on both sides.
         /// </summary>
-        private static void SavedPlaceInfo(UI_CatchCricket.CricketPlaceInfo[] catchPlaceList)
+        private static void SavePlaceInfo(UI_CatchCricket.CricketPlaceInfo[] catchPlaceList)
         {
             SerializableModData modData = new();
 
@@ -217,9 +217,9 @@ namespace CricketMaster.Frontend
                 // When this setting is off, a message is still sent, with a count of 0 and the
                 // current king flag.
                 if (CatchAllCertainly)
-                    SavedPlaceInfo(____catchPlaceList);
+                    SavePlaceInfo(____catchPlaceList);
                 else
-                    SavedPlaceInfo(Array.Empty<UI_CatchCricket.CricketPlaceInfo>());
+                    SavePlaceInfo(Array.Empty<UI_CatchCricket.CricketPlaceInfo>());
             }
         }
     }
