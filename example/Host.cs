@@ -13,7 +13,8 @@ using TMPro;
 
 public class Host : IDisposable
 {
-    // 001 is a mod of its own; 002 and 003 are the two halves of one mod and share its id.
+    // CricketDetector is a mod of its own; CricketMaster's Backend and Frontend are the two halves of
+    // one mod and share its id.
     public const string DetectorModId = "CricketDetector";
     public const string MasterModId = "CricketMaster";
 
