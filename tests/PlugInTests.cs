@@ -6,7 +6,7 @@ using GameData.Domains;
 using GameData.Domains.Item;
 using Xunit;
 
-public class JobTests
+public class PlugInTests
 {
     private static CricketPartsItem Colour(UI_CatchCricket.CricketPlaceInfo spot) => CricketParts.Instance[spot.CricketColorId];
 
